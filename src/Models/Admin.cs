@@ -1,0 +1,9 @@
+namespace TORVEREL.Models
+{
+    public class Admin
+    {
+        public int Id { get; set; }
+        public string Username { get; set; }
+        public string Password { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace TORVEREL.Models
+{
+    public class IAdmin
+    {
+
+    }
+}
