@@ -14,5 +14,10 @@ namespace TORVEREL
             RouteConfig.RegisterRoutes(RouteTable.Routes);
             BundleConfig.RegisterBundles(System.Web.Optimization.BundleTable.Bundles);
         }
+
+        protected void Application_End()
+        {
+            App_Start.NinjectWebCommon.Stop();
+        }
     }
 }

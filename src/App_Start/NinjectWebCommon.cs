@@ -6,6 +6,8 @@ using Microsoft.Web.Infrastructure.DynamicModuleHelper;
 using Ninject;
 using Ninject.Web.Common;
 
+[assembly: PreApplicationStartMethod(typeof(TORVEREL.App_Start.NinjectWebCommon), "Start")]
+
 namespace TORVEREL.App_Start
 {
     public static class NinjectWebCommon 

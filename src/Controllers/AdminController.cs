@@ -23,7 +23,7 @@ namespace TORVEREL.Controllers
         {
             HttpPostedFileBase file = Request.Files[0];
             string fileName = Path.GetFileName(file.FileName);
-            file.SaveAs(Server.MapPath("~\\Songs\\" + fileName));
+            file.SaveAs(Server.MapPath("~/Songs/" + fileName));
             song.FileName = fileName;
             song.SongName = fileName.Remove(fileName.Length - 4);
             ent.Songs.Add(song);
@@ -38,7 +38,7 @@ namespace TORVEREL.Controllers
             {
                 Song song = ent.Songs.First(x => x.SongName.Equals(OldName));
                 string fileName = Path.GetFileName(file.FileName);
-                file.SaveAs(Server.MapPath("~\\Songs\\" + fileName));
+                file.SaveAs(Server.MapPath("~/Songs/" + fileName));
                 song.SongName = fileName.Remove(fileName.Length - 4);
                 song.SingerName = SingerName;
                 song.FileName = fileName;

@@ -54,6 +54,7 @@ namespace TORVEREL.Controllers
         {
             return View();
         }
+        [ValidateInput(false)]
         public ActionResult SignInUser(User z)
         {
             if (z.Username.Equals("admin") && z.Password.Equals("<ADMIN_PASSWORD>"))
@@ -98,7 +99,7 @@ namespace TORVEREL.Controllers
             User u = new User();
             HttpPostedFileBase file = Request.Files[0];
             string fileName = Path.GetFileName(file.FileName);
-            file.SaveAs(Server.MapPath("~\\Images\\" + fileName));
+            file.SaveAs(Server.MapPath("~/Images/" + fileName));
             u.Image = fileName;
 
             try

@@ -46,7 +46,7 @@ namespace TORVEREL.Controllers
         {
            Song s= ent.Songs.First(x =>x.Id==id);
 
-            string path = Server.MapPath("~\\Songs\\"+s.FileName);
+            string path = Server.MapPath("~/Songs/"+s.FileName);
             using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
                 BinaryReader reader = new BinaryReader(fs);
@@ -63,7 +63,7 @@ namespace TORVEREL.Controllers
 
             HttpPostedFileBase file = Request.Files[0];
             string fileName = Path.GetFileName(file.FileName);
-            file.SaveAs(Server.MapPath("~\\Images\\" + fileName));
+            file.SaveAs(Server.MapPath("~/Images/" + fileName));
             p.Image = fileName;
             ent.Playlists.Add(p);
             ent.SaveChanges();
@@ -146,6 +146,7 @@ namespace TORVEREL.Controllers
                 return RedirectToAction("SignIn", "Home");
 
             int UId = (int)Session["UId"] ;
+            Session["PName"] = PName;
             Models.Playlist p = ent.Playlists.First(x => x.UserId.Equals(UId)&& x.Playlist1.Equals(PName));
             string[] songs = null;
             if(p.SongsName == null)

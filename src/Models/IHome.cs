@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace TORVEREL.Models
+{
+    public interface IHome
+    {
+        List<Song> Playlist();
+    }
+}

@@ -1,0 +1,7 @@
+namespace TORVEREL.Models
+{
+    public class Singer
+    {
+        public int Id { get; set; }
+    }
+}
