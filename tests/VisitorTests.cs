@@ -29,6 +29,7 @@ public class VisitorTests
         var page = user.Get("/Home/Playlist");
         Assert.InRange(page.IndexOf(newer), 0, page.IndexOf(older));
         Assert.Contains("<option>" + playlist + "</option>", page);
+        Assert.DoesNotContain("<option>", admin.Get("/Home/Playlist"));
     }
 
     [Fact]

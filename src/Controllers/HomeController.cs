@@ -38,7 +38,7 @@ namespace TORVEREL.Controllers
             List<string> list = new List<string>();
             foreach (var p in entity.Playlists)
             {
-                if (Session["uname"] != null)
+                if (Session["UId"] != null)
                 {
                     if(p.UserId == (int)Session["UId"])
                     {
