@@ -67,4 +67,21 @@ public class AdminTests
         Assert.DoesNotContain(name, admin.Get(Browser.Link(admin.Get("/Admin/ViewUsers"), name)));
         Assert.Contains("<p>Failed</p>", new Browser().Post("/Home/SignInUser", "Username", name, "Password", "pw"));
     }
+
+    [Fact]
+    public void WithoutASessionNothingIsDeletedOrUploaded()
+    {
+        var admin = Browser.Admin();
+        var song = admin.AddSong("Ann");
+        Browser.NewUser(out var name);
+        var visitor = new Browser();
+        visitor.Get(Browser.Link(admin.Get("/Admin/ViewUsers"), name));
+        visitor.Get("/Admin/Delete?SongName=" + song);
+        var upload = Site.Name("s");
+        visitor.Post("/Admin/Save", "SingerName", "Eve", "file", upload + ".mp3");
+        Assert.Equal("/Home/SignIn", visitor.Path);
+        Assert.Contains(name, admin.Get("/Admin/ViewUsers"));
+        Assert.Contains(song, admin.Get("/Admin/DeleteSongs"));
+        Assert.False(Site.Stored("Songs", upload + ".mp3"));
+    }
 }

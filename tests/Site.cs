@@ -24,7 +24,9 @@ public class Site : IDisposable
     // A name of this run, never a prefix of another.
     public static string Name(string kind) => kind + Run + Interlocked.Increment(ref count) + "z";
 
-    public static bool Stored(string folder, string file) => File.Exists(Path.Combine(Root, "src", folder, file));
+    // Whether a file in the folder holds what Browser.Post uploaded under the given name.
+    public static bool Stored(string folder, string file) =>
+        Directory.GetFiles(Path.Combine(Root, "src", folder)).Any(f => File.ReadAllBytes(f).SequenceEqual(Browser.Bytes(file)));
 }
 
 [CollectionDefinition("site")]
@@ -91,11 +93,12 @@ public class Browser
         return user;
     }
 
-    public string AddPlaylist()
+    public string Id() => Regex.Match(Get("/User/AddPlaylistForm"), "name=\"UserId\" type=\"hidden\" value=\"(\\d+)\"").Groups[1].Value;
+
+    public string AddPlaylist(string image = null, string id = null)
     {
         var name = Site.Name("p");
-        var id = Regex.Match(Get("/User/AddPlaylistForm"), "name=\"UserId\" type=\"hidden\" value=\"(\\d+)\"").Groups[1].Value;
-        Post("/User/AddPlaylist", "Playlist1", name, "UserId", id, "file", name + ".png");
+        Post("/User/AddPlaylist", "Playlist1", name, "UserId", id ?? Id(), "file", image ?? name + ".png");
         return name;
     }
 }

@@ -8,11 +8,17 @@ public class UserTests
         var first = admin.AddSong("Ann");
         var second = admin.AddSong("Bo");
         var user = Browser.NewUser(out var name);
+        var other = Browser.NewUser(out _);
         user.Get($"/Home/AddtoFav?name={first}&uname={name}");
+        other.Get($"/Home/AddtoFav?name={second}&uname={name}");
+        Assert.DoesNotContain(second, user.Get("/User/UserPlaylist"));
         var page = user.Get($"/Home/AddtoFav?name={second}&uname={name}");
         Assert.Equal("/User/UserPlaylist", user.Path);
         Assert.Contains(first, page);
-        page = user.Get(Browser.Link(page, second));
+        var remove = Browser.Link(page, second);
+        other.Get(remove);
+        Assert.Contains(second, user.Get("/User/UserPlaylist"));
+        page = user.Get(remove);
         Assert.Contains(first, page);
         Assert.DoesNotContain(second, page);
     }
@@ -34,15 +40,22 @@ public class UserTests
         var first = admin.AddSong("Ann");
         var second = admin.AddSong("Bo");
         var user = Browser.NewUser(out _);
-        var playlist = user.AddPlaylist();
-        Assert.True(Site.Stored("Images", playlist + ".png"));
-        Assert.Contains("/Images/" + playlist + ".png", user.Get("/User/Playlists"));
-        Assert.DoesNotContain(playlist, Browser.NewUser(out _).Get("/User/Playlists"));
+        var other = Browser.NewUser(out _);
+        var playlist = user.AddPlaylist("cover.png");
+        other.AddPlaylist("cover.png");
+        var image = Regex.Match(user.Get("/User/Playlists"), "/Images/[^\"]+").Value;
+        Assert.Equal(Browser.Bytes("cover.png"), user.Fetch(image).Content.ReadAsByteArrayAsync().Result);
+        Assert.DoesNotContain(image, other.Get("/User/Playlists"));
+        Assert.DoesNotContain(playlist, other.Get("/User/Playlists"));
+        Assert.DoesNotContain(other.AddPlaylist(id: user.Id()), user.Get("/User/Playlists"));
 
         user.Post("/User/AddtoCategory", "play", user.SongId(first), "playname", playlist);
         user.Post("/User/AddtoCategory", "play", user.SongId(second), "playname", playlist);
         var page = user.Get("/User/CategorizedPlaylist?PName=" + playlist);
         Assert.Contains(first, page);
+        Assert.ThrowsAny<HttpRequestException>(() => other.Get("/User/CategorizedPlaylist?PName=" + playlist));
+        other.Get(Browser.Link(page, second));
+        Assert.Contains(second, user.Get("/User/CategorizedPlaylist?PName=" + playlist));
         page = user.Get(Browser.Link(page, second));
         Assert.Equal("/User/Playlists", user.Path);
         page = user.Get("/User/CategorizedPlaylist?PName=" + playlist);

@@ -50,6 +50,9 @@ public class VisitorTests
         Assert.True(Site.Stored("Images", name + ".png"));
         var visitor = new Browser();
         Assert.Contains("<p>Failed</p>", visitor.Post("/Home/SignUpUser", "UserName", Site.Name("u"), "email", "e", "pass", "a", "cpass", "b", "file", "x.png"));
+        var notes = Site.Name("u");
+        Assert.Contains("<p>Failed</p>", visitor.Post("/Home/SignUpUser", "UserName", notes, "email", "e", "pass", "a", "cpass", "a", "file", notes + ".txt"));
+        Assert.False(Site.Stored("Images", notes + ".txt"));
         Assert.Contains("<p>Exists</p>", visitor.Post("/Home/SignUpUser", "UserName", name, "email", "e", "pass", "a", "cpass", "a", "file", "x.png"));
     }
 
@@ -62,11 +65,11 @@ public class VisitorTests
     }
 
     [Fact]
-    public void ForgotPasswordRefusesAnUnknownUserAndAnswersSendForAnother()
+    public void ForgotPasswordRefusesAnUnknownUserAndAMailItHasNoServerFor()
     {
         Browser.NewUser(out var name);
         var visitor = new Browser();
         Assert.Contains("<p>Invalid</p>", visitor.Post("/User/ForgotPassword", "Username", Site.Name("u")));
-        Assert.Contains("<p>Send</p>", visitor.Post("/User/ForgotPassword", "Username", name));
+        Assert.Contains("<p>Invalid</p>", visitor.Post("/User/ForgotPassword", "Username", name));
     }
 }

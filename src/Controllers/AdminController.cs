@@ -15,12 +15,14 @@ namespace TORVEREL.Controllers
         {
             if (Session["uname"] == null || Session["uname"].Equals(""))
                 return RedirectToAction("SignIn", "Home");
-            Song song1 = (from x in ent.Songs.ToList() select x).ToList().Last();
+            Song song1 = (from x in ent.Songs.ToList() select x).ToList().LastOrDefault();
             return View(song1);
         }
         [HttpPost]
         public ActionResult Save(Song song)
         {
+            if (Session["uname"] == null || Session["uname"].Equals(""))
+                return RedirectToAction("SignIn", "Home");
             HttpPostedFileBase file = Request.Files[0];
             string fileName = Path.GetFileName(file.FileName);
             file.SaveAs(Server.MapPath("~/Songs/" + fileName));
@@ -33,6 +35,8 @@ namespace TORVEREL.Controllers
         }
         public ActionResult Update(string OldName, string NewName, string SingerName)
         {
+            if (Session["uname"] == null || Session["uname"].Equals(""))
+                return RedirectToAction("SignIn", "Home");
             HttpPostedFileBase file = Request.Files[0];
             try
             {
@@ -54,6 +58,8 @@ namespace TORVEREL.Controllers
         }
         public ActionResult Delete(string SongName)
         {
+            if (Session["uname"] == null || Session["uname"].Equals(""))
+                return RedirectToAction("SignIn", "Home");
             try
             {
                 Song song = ent.Songs.First(x => x.SongName.Equals(SongName));
@@ -76,6 +82,8 @@ namespace TORVEREL.Controllers
         }
         public ActionResult DeleteEmail(int id)
         {
+            if (Session["uname"] == null || Session["uname"].Equals(""))
+                return RedirectToAction("SignIn", "Home");
             try
             {
                 Email em = ent.Emails.First(x => x.Id == id);
@@ -92,6 +100,8 @@ namespace TORVEREL.Controllers
         }
         public ActionResult DeleteUser(int id)
         {
+            if (Session["uname"] == null || Session["uname"].Equals(""))
+                return RedirectToAction("SignIn", "Home");
             try
             {
                 User us = ent.Users.First(x => x.Id == id);

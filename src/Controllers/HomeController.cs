@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Web;
+using System.Web.Configuration;
 using System.Web.Mvc;
 using TORVEREL.Models;
 
@@ -12,13 +13,14 @@ namespace TORVEREL.Controllers
     {
         Models.IHome Ihm;
         MusicEntitiesA entity = new MusicEntitiesA();
+        public static string[] Pictures = { ".jpg", ".jpeg", ".png", ".gif" };
         public HomeController(Models.IHome IH)
         {
             Ihm = IH;
         }
         public ActionResult Index()
         {
-            return View(entity.Songs.ToList().Last());
+            return View(entity.Songs.ToList().LastOrDefault());
         }
 
         public ActionResult About()
@@ -57,7 +59,7 @@ namespace TORVEREL.Controllers
         [ValidateInput(false)]
         public ActionResult SignInUser(User z)
         {
-            if (z.Username.Equals("admin") && z.Password.Equals("<ADMIN_PASSWORD>"))
+            if (z.Username.Equals("admin") && z.Password.Equals(WebConfigurationManager.AppSettings["AdminPassword"]))
             {
                 Session["uname"] = "Admin";
                 return RedirectToAction("AddSongs", "Admin");
@@ -98,7 +100,13 @@ namespace TORVEREL.Controllers
             }
             User u = new User();
             HttpPostedFileBase file = Request.Files[0];
-            string fileName = Path.GetFileName(file.FileName);
+            string type = Path.GetExtension(file.FileName).ToLower();
+            if (!Pictures.Contains(type))
+            {
+                ViewBag.Cpass = "Failed";
+                return View("SignUp");
+            }
+            string fileName = Guid.NewGuid() + type;
             file.SaveAs(Server.MapPath("~/Images/" + fileName));
             u.Image = fileName;
 
@@ -139,6 +147,8 @@ namespace TORVEREL.Controllers
         }
         public ActionResult AddtoFav(string name,string uname)
         {
+            if (Session["uname"] == null || !Session["uname"].Equals(uname))
+                return RedirectToAction("SignIn", "Home");
             try
             {
                 User us = entity.Users.First(x => x.Username.Equals(uname));

@@ -58,11 +58,14 @@ namespace TORVEREL.Controllers
 
         public ActionResult AddPlaylist(Models.Playlist p)
         {
-            if(Session["uname"] == null)
+            if(Session["uname"] == null || !p.UserId.Equals(Session["UId"]))
                 return RedirectToAction("SignIn", "Home");
 
             HttpPostedFileBase file = Request.Files[0];
-            string fileName = Path.GetFileName(file.FileName);
+            string type = Path.GetExtension(file.FileName).ToLower();
+            if (!HomeController.Pictures.Contains(type))
+                return RedirectToAction("AddPlaylistForm");
+            string fileName = Guid.NewGuid() + type;
             file.SaveAs(Server.MapPath("~/Images/" + fileName));
             p.Image = fileName;
             ent.Playlists.Add(p);
@@ -183,6 +186,8 @@ namespace TORVEREL.Controllers
         
         public ActionResult DeleteFvrt(string SongName,int UserId)
         {
+            if (!UserId.Equals(Session["UId"]))
+                return RedirectToAction("SignIn", "Home");
             try { 
             User u = ent.Users.First(x => x.Id == UserId);
             String[] arr = u.Favourites.Split(',');
@@ -214,7 +219,7 @@ namespace TORVEREL.Controllers
         }
         public ActionResult ForgotPassword(User u)
         {
-            String emailpass = "<SMTP_PASSWORD>";
+            String emailpass = System.Web.Configuration.WebConfigurationManager.AppSettings["MailPassword"];
             
             try
             {
@@ -243,6 +248,11 @@ namespace TORVEREL.Controllers
                 {
                     hm.Send("noreply@sender.example", use.Email, "MusicMania Password", "Your Password is: " + use.Password);
                 }
+                else
+                {
+                    ViewBag.Forgot = "Invalid";
+                    return View("Forgot");
+                }
                 ViewBag.Forgot = "Send";
             }
             catch (Exception e) { ViewBag.Forgot = "Invalid"; }
@@ -250,6 +260,8 @@ namespace TORVEREL.Controllers
         }
         public ActionResult DeleteCategorized(string SongName,int UserId)
         {
+            if (!UserId.Equals(Session["UId"]))
+                return RedirectToAction("SignIn", "Home");
             String PName =(string) Session["PName"];
             try
             {
