@@ -15,7 +15,7 @@ namespace TORVEREL.Controllers
         {
             if (Session["uname"] == null || Session["uname"].Equals(""))
                 return RedirectToAction("SignIn", "Home");
-            Song song1 = (from x in ent.Songs.ToList() select x).ToList().LastOrDefault();
+            Song song1 = ent.Songs.ToList().LastOrDefault();
             return View(song1);
         }
         [HttpPost]
@@ -66,11 +66,11 @@ namespace TORVEREL.Controllers
                 ent.Songs.Remove(song);
                 ent.SaveChanges();
                 ViewBag.Delete = "Success";
-                int num = (from x in ent.Songs.ToList() select x).ToList().Count();
+                int num = ent.Songs.ToList().Count();
                 List<Song> song2 = new List<Song>();
                 for (int i = num - 1; i > -1; i--)
                 {
-                    song2.Add((from x in ent.Songs.ToList() select x).ToList().ElementAt(i));
+                    song2.Add(ent.Songs.ToList().ElementAt(i));
                 }
                 return View("DeleteSongs", song2);
             }
@@ -138,11 +138,11 @@ namespace TORVEREL.Controllers
         {
             if (Session["uname"] == null)
                 return RedirectToAction("SignIn", "Home");
-            int num = (from x in ent.Songs.ToList() select x).ToList().Count();
+            int num = ent.Songs.ToList().Count();
             List<Song> song = new List<Song>();
             for (int i = num - 1; i > -1; i--)
             {
-                song.Add((from x in ent.Songs.ToList() select x).ToList().ElementAt(i));
+                song.Add(ent.Songs.ToList().ElementAt(i));
             }
             return View(song);
         }
@@ -150,11 +150,11 @@ namespace TORVEREL.Controllers
         {
             if (Session["uname"] == null || Session["uname"].Equals(""))
                 return RedirectToAction("SignIn", "Home");
-            int num = (from x in ent.Users.ToList() select x).ToList().Count();
+            int num = ent.Users.ToList().Count();
             List<User> us = new List<User>();
             for (int i = num - 1; i > -1; i--)
             {
-                us.Add((from x in ent.Users.ToList() select x).ToList().ElementAt(i));
+                us.Add(ent.Users.ToList().ElementAt(i));
             }
             return View(us);
         }
@@ -162,11 +162,11 @@ namespace TORVEREL.Controllers
         {
             if (Session["uname"] == null || Session["uname"].Equals(""))
                 return RedirectToAction("SignIn", "Home");
-            int num = (from x in ent.Emails.ToList() select x).ToList().Count();
+            int num = ent.Emails.ToList().Count();
             List<Email> em = new List<Email>();
             for (int i = num - 1; i > -1; i--)
             {
-                em.Add((from x in ent.Emails.ToList() select x).ToList().ElementAt(i));
+                em.Add(ent.Emails.ToList().ElementAt(i));
             }
             return View(em);
         }
@@ -174,11 +174,11 @@ namespace TORVEREL.Controllers
         {
             if (Session["uname"] == null || Session["uname"].Equals(""))
                 return RedirectToAction("SignIn", "Home");
-            int num = (from x in ent.Songs.ToList() select x).ToList().Count();
+            int num = ent.Songs.ToList().Count();
             List<Song> song = new List<Song>();
             for (int i = num - 1; i > -1; i--)
             {
-                song.Add((from x in ent.Songs.ToList() select x).ToList().ElementAt(i));
+                song.Add(ent.Songs.ToList().ElementAt(i));
             }
             return View(song);
         }

@@ -113,7 +113,7 @@ namespace TORVEREL.Controllers
             try
             {
                 User users = entity.Users.First(x => x.Username.Equals(UserName) || x.Email.Equals(email));
-                ViewBag.Cpass = ("Exists");
+                ViewBag.Cpass = "Exists";
                 return View("SignUp");
             }
             catch (Exception e)

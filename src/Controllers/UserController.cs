@@ -17,7 +17,7 @@ namespace TORVEREL.Controllers
             if (Session["uname"] == null)
                 return RedirectToAction("SignIn", "Home");
 
-            String a = (String)(Session["uname"]);
+            String a = (String)Session["uname"];
 
             try
             {

@@ -9,12 +9,12 @@ namespace TORVEREL.Models
         MusicEntitiesA entity = new MusicEntitiesA();
         public List<Song> Playlist()
         {
-            int x = (entity.Songs.ToList()).Count();
+            int x = entity.Songs.ToList().Count();
             
             List<Song> l = new List<Song>();
             for(int i = x-1; i > -1; i-- )
             {
-                l.Add(((entity.Songs.ToList()).ElementAt(i)));
+                l.Add(entity.Songs.ToList().ElementAt(i));
             }
             return l;
         }
